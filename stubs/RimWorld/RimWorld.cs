@@ -1,7 +1,12 @@
-// Stands in for the game RimWorld, a host program that is not rebuilt: only what the mod calls.
+// Stands in for the game RimWorld, not rebuilt: what the mod calls, and in Main the game's part.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Xml.Linq;
+using RimWorld;
 using Verse;
 
 namespace RimWorld
@@ -11,7 +16,7 @@ namespace RimWorld
 
     public static class DefOfHelper
     {
-        // The start fills the DefOf fields before any mod code runs.
+        // Nothing to do: the start fills DefOf fields before any mod code runs.
         public static void EnsureInitializedInCtor(Type defOf) { }
     }
 }
@@ -27,19 +32,8 @@ namespace Verse
     public class HediffSet { public Pawn pawn; public List<Hediff> hediffs = new List<Hediff>(); }
     public class Apparel { public ThingDef def; }
     public class Pawn_ApparelTracker { public List<Apparel> WornApparel = new List<Apparel>(); }
-
-    public class ThingComp
-    {
-        public virtual void Notify_Equipped(Pawn pawn) { }
-        public virtual void Notify_Unequipped(Pawn pawn) { }
-    }
-
-    public class Hediff
-    {
-        public Pawn pawn;
-        public HediffDef def;
-        public virtual void Tick() { }
-    }
+    public class Hediff { public Pawn pawn; public HediffDef def; public virtual void Tick() { } }
+    public class ThingComp { public virtual void Notify_Equipped(Pawn pawn) { } public virtual void Notify_Unequipped(Pawn pawn) { } }
 
     public class Pawn
     {
@@ -66,14 +60,11 @@ namespace Verse
 
     public class PawnCapacitiesHandler
     {
-        // The stand-in caches no capacity levels, so there is nothing to mark dirty.
+        // Nothing to do: the stand-in caches no levels.
         public void Notify_CapacityLevelsDirty() { }
     }
 
-    public static class Log
-    {
-        public static void Message(string text) { Console.WriteLine(text); }
-    }
+    public static class Log { public static void Message(string text) { Console.WriteLine(text); } }
 
     public static class PawnCapacityUtility
     {
@@ -82,6 +73,61 @@ namespace Verse
         public static float CalculateCapacityLevel(HediffSet diffSet, PawnCapacityDef capacity, List<CapacityImpactor> impactors = null)
         {
             return Math.Max(0f, 1f + diffSet.hediffs.Where(h => h.def.capacity == capacity).Sum(h => h.def.offset));
+        }
+    }
+
+    public static class Start
+    {
+        public static void Main(string[] args)
+        {
+            List<Type> types = Directory.GetFiles(Path.Combine(args[0], "Assemblies"), "*.dll").Select(Assembly.LoadFrom).SelectMany(a => a.GetTypes()).ToList();
+            Dictionary<string, Def> defs = new Dictionary<string, Def>();
+            Func<string, Type> findType = name => types.First(t => t.FullName == name);
+            foreach (XElement element in Directory.GetFiles(Path.Combine(args[0], "Defs"), "*.xml").SelectMany(f => XDocument.Load(f).Root.Elements()))
+            {
+                Def def = (Def)Activator.CreateInstance(Type.GetType("Verse." + element.Name.LocalName));
+                def.defName = (string)element.Element("defName");
+                if (def is HediffDef hediffDef && element.Element("hediffClass") != null)
+                {
+                    hediffDef.hediffClass = findType((string)element.Element("hediffClass"));
+                }
+                if (def is ThingDef thingDef && element.Element("comps") != null)
+                {
+                    thingDef.comps = element.Element("comps").Elements("li").Select(li => (CompProperties)Activator.CreateInstance(findType((string)li.Attribute("Class")))).ToList();
+                }
+                defs[def.defName] = def;
+            }
+            foreach (FieldInfo field in types.Where(t => t.IsDefined(typeof(DefOfAttribute), false)).SelectMany(t => t.GetFields(BindingFlags.Public | BindingFlags.Static)))
+            {
+                field.SetValue(null, defs[field.Name]);
+            }
+            foreach (Type type in types.Where(t => t.IsDefined(typeof(StaticConstructorOnStartupAttribute), false)))
+            {
+                RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+            }
+
+            Pawn pawn = new Pawn();
+            pawn.health.AddHediff(new HediffDef { defName = "BrokenSpine", capacity = PawnCapacityDefOf.Moving, offset = -1f });
+            pawn.health.AddHediff(new HediffDef { defName = "InjuredHand", capacity = PawnCapacityDefOf.Manipulation, offset = -0.25f });
+            Apparel chair = new Apparel { def = (ThingDef)defs["Wheelchair"] };
+            List<ThingComp> comps = chair.def.comps.Select(p => (ThingComp)Activator.CreateInstance(p.compClass)).ToList();
+            pawn.apparel.WornApparel.Add(chair);
+            comps.ForEach(c => c.Notify_Equipped(pawn));
+            Show("chair on", pawn);
+            pawn.apparel.WornApparel.Remove(chair);
+            comps.ForEach(c => c.Notify_Unequipped(pawn));
+            Show("chair off", pawn);
+            for (int tick = 1; tick <= 5; tick++)
+            {
+                pawn.health.hediffSet.hediffs.ToList().ForEach(h => h.Tick());
+                Show("tick " + tick, pawn);
+            }
+            Show("no apparel", new Pawn { apparel = null });
+        }
+
+        static void Show(string label, Pawn pawn)
+        {
+            Console.WriteLine(label + ": Moving " + PawnCapacityUtility.CalculateCapacityLevel(pawn.health.hediffSet, PawnCapacityDefOf.Moving) + ", hediffs " + string.Join(" ", pawn.health.hediffSet.hediffs.Select(h => h.def.defName)));
         }
     }
 }
