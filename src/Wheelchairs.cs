@@ -45,7 +45,7 @@ namespace Wheelchairs
         
         public override void Tick()
         {
-
+            base.Tick();
             // Counts ticks without a worn chair. The hediff is removed on the fifth such tick,
             // when timer is 4 and exceeds 3.
             if (pawn.apparel.WornApparel.Any(x => x.def == DefOf.Wheelchair) is false)
