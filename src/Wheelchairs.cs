@@ -57,7 +57,7 @@ namespace Wheelchairs
                     List<Hediff> hediffCheck = pawn.health.hediffSet.hediffs;
                     int removed = 0;
                     bool check = false;
-                    for (int i = 0; i < hediffCheck.Count(); i++)
+                    for (int i = 0; i < hediffCheck.Count; i++)
                     {
                         if (hediffCheck[i].def == DefOf.WheelchairHediff)
                         {
@@ -68,7 +68,6 @@ namespace Wheelchairs
                     if (check)
                     {
                         pawn.health.RemoveHediff(hediffCheck[removed]);
-                        check = false;
                     }
                     timer = 0;
                 }
