@@ -54,20 +54,20 @@ namespace Wheelchairs
 
                 if (timer > 3)
                 {
-                    List<Hediff> hediffCheck = pawn.health.hediffSet.hediffs;
-                    int removed = 0;
-                    bool check = false;
-                    for (int i = 0; i < hediffCheck.Count; i++)
+                    List<Hediff> hediffs = pawn.health.hediffSet.hediffs;
+                    int index = 0;
+                    bool found = false;
+                    for (int i = 0; i < hediffs.Count; i++)
                     {
-                        if (hediffCheck[i].def == DefOf.WheelchairHediff)
+                        if (hediffs[i].def == DefOf.WheelchairHediff)
                         {
-                            removed = i;
-                            check = true;
+                            index = i;
+                            found = true;
                         }
                     }
-                    if (check)
+                    if (found)
                     {
-                        pawn.health.RemoveHediff(hediffCheck[removed]);
+                        pawn.health.RemoveHediff(hediffs[index]);
                     }
                     timer = 0;
                 }
